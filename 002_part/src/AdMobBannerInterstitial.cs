@@ -1,0 +1,71 @@
+using UnityEngine;
+
+public class AdMobBannerInterstitial : MonoBehaviour {
+	
+	public string sceneBannerId {
+		get {return Application.loadedLevelName + "_" + this.gameObject.name;}
+	}
+	public string InterstitialUnityId;
+	
+	
+	
+	public bool closing=false;
+	
+	void Awake() {
+		if(SA_Singleton<AndroidAdMobController>.instance.IsInited) {
+			if(!SA_Singleton<AndroidAdMobController>.instance.InterstisialUnitId.Equals(InterstitialUnityId)) {
+				SA_Singleton<AndroidAdMobController>.instance.SetInterstisialsUnitID (InterstitialUnityId);
+			}
+		} else {
+			SA_Singleton<AndroidAdMobController>.instance.Init(InterstitialUnityId);
+		}
+		
+		AndroidAdMobController.instance.OnInterstitialFailedLoading += OnInterstisialsDontLoaded;
+		AndroidAdMobController.instance.OnInterstitialLoaded += OnInterstisialsLoaded;
+		AndroidAdMobController.instance.OnInterstitialOpened += OnInterstisialsOpen;
+		AndroidAdMobController.instance.OnInterstitialClosed += OnInterstisialsClosed;
+		LoadAD ();
+	}
+	
+	void OnInterstisialsDontLoaded() {
+		
+		SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd ();
+	}
+	
+	void OnInterstisialsLoaded() {
+		
+	}
+	
+	void OnInterstisialsOpen() {
+		
+		
+	}
+	
+	void OnInterstisialsClosed() {
+		if (closing)
+			Application.Quit ();
+	}
+	
+	public void ShowAD()
+	{
+		SA_Singleton<AndroidAdMobController>.instance.ShowInterstitialAd ();
+		SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd ();
+	}
+	
+	public void LoadAD()
+	{
+		SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd ();
+	}
+	
+	public void ClosingAD()
+	{	Application.CancelQuit ();
+		closing = true;
+		ShowAD ();
+		
+		
+	}
+	void OnLevelWasLoaded() {
+		closing = false;
+	}
+	
+}
