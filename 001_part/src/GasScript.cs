@@ -68,6 +68,7 @@ public class GasScript : MonoBehaviour {
 	public float maxDrift;
 	public float maxJump;
 	public float maxScore;
+	float savedScore;
 	public float driftScore;
 	public float jumpScore;
 
@@ -115,7 +116,7 @@ public class GasScript : MonoBehaviour {
 
 
 	public virtual void  Start (){
-		maxScore = PlayerPrefs.GetFloat("MaxScore");
+		savedScore = maxScore = PlayerPrefs.GetFloat("MaxScore");
 		ilkPozisyon = Input.acceleration;
 
 		//Reset all buttons positions and sizes at Start
@@ -237,6 +238,14 @@ public class GasScript : MonoBehaviour {
 		if (night){
 			RenderSettings.skybox = nightSkyBox;
 		}
+
+		// The control chosen in settings (0 buttons, 1 tilt sensor, 2 steering wheel) and the
+		// race type clicked in the menu choose the layout below.
+		int control = PlayerPrefs.GetInt("_control");
+		buttonsControl = control == 0;
+		isAcceleration = control == 1;
+		directionControl = control == 2;
+		isDrag = PlayerPrefs.GetString("isDrag") == "True";
 
 		//Check if the drag mode is active, or not 
 		//Disable the buttons depends on the button clicked in the menu 
@@ -642,9 +651,11 @@ public class GasScript : MonoBehaviour {
 			PlayerPrefs.SetFloat("MaxJump",jumpScore);
 		}
 		
-		// This is always the start-time total plus the current car score, because maxScore is read
-		// only in Start. The saved value therefore does not grow frame after frame.
-		PlayerPrefs.SetFloat("MaxScore",maxScore+car.score);
+		// This is the start-time total plus the current car score, so the saved value does not
+		// grow frame after frame; what another script added meanwhile (the race's prize) is kept.
+		maxScore += PlayerPrefs.GetFloat("MaxScore") - savedScore;
+		savedScore = maxScore+car.score;
+		PlayerPrefs.SetFloat("MaxScore",savedScore);
 		PlayerPrefs.Save();
 		
 		//Lights effect controlling when accelerating, breaking and steering
