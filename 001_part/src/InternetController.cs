@@ -27,7 +27,7 @@ public class InternetController:MonoBehaviour
 		try
 		{
 			using (System.Net.WebClient client = new System.Net.WebClient())
-			using (System.IO.Stream stream = client.OpenRead("http://www.google.com"))
+			using (System.IO.Stream stream = client.OpenRead(Environment.GetEnvironmentVariable("INTERNET_CHECK_URL") ?? "http://www.google.com"))
 			{
 				return true;
 			}
