@@ -24,7 +24,7 @@ public class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour, new() {
 	}
 }
 
-public enum GPConnectionState { STATE_UNCONFIGURED, STATE_DISCONNECTED, STATE_CONNECTING, STATE_CONNECTED }
+public enum GPConnectionState { STATE_DISCONNECTED, STATE_CONNECTED }
 
 public class GooglePlayConnection : SA_Singleton<GooglePlayConnection> {
 	GPConnectionState connection = GPConnectionState.STATE_DISCONNECTED;
@@ -43,7 +43,6 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection> {
 }
 
 public class GPLeaderBoard {
-	public string id;
 	public readonly List<long> scores = new List<long>();
 }
 
@@ -69,7 +68,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager> {
 
 	public GPLeaderBoard GetLeaderBoard(string leaderboardId) {
 		GPLeaderBoard board;
-		if (!leaderBoards.TryGetValue(leaderboardId, out board)) leaderBoards[leaderboardId] = board = new GPLeaderBoard { id = leaderboardId };
+		if (!leaderBoards.TryGetValue(leaderboardId, out board)) leaderBoards[leaderboardId] = board = new GPLeaderBoard();
 		return board;
 	}
 }
@@ -82,7 +81,7 @@ namespace UnionAssets.FLE {
 }
 
 public class GoogleProductTemplate {
-	public string SKU, title, price;
+	public string title, price;
 }
 
 public class GooglePurchaseTemplate {
@@ -109,7 +108,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	// Only a test's own call marks a product paid.
 	internal static void MarkPaid(string SKU) {
 		instance.inventory.paid.Add(SKU);
-		instance.inventory.products.Add(new GoogleProductTemplate { SKU = SKU, title = SKU, price = "paid" });
+		instance.inventory.products.Add(new GoogleProductTemplate { title = SKU, price = "paid" });
 	}
 
 	public void addEventListener(string eventName, Action<CEvent> listener) {

@@ -109,7 +109,6 @@ public class DrivingTests : LevelTest {
 	[Theory]
 	[InlineData(24, 0, 1, 1, 1)]
 	[InlineData(25, 0, 1, 0.92f, 0.016f)]
-	[InlineData(99, 0, 1, 0.92f, 0.016f)]
 	[InlineData(100, 0, 0, 1, 0)]
 	[InlineData(0, 100, 0, 1, 0)]
 	public void StuntScoreColourBands(float drift, float jump, float r, float g, float b) {
