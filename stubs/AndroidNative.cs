@@ -145,6 +145,8 @@ public interface AdMobBanner { }
 
 public class AndroidAdMobController : SA_Singleton<AndroidAdMobController> {
 	bool loaded;
+	// Set by a test's own call: no network, so a load gets no answer.
+	internal bool offline;
 	public bool IsInited { get; private set; }
 	public string InterstisialUnitId { get; private set; }
 	public Action OnInterstitialLoaded = delegate { };
@@ -161,6 +163,7 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController> {
 	public void SetInterstisialsUnitID(string interstisialUnitId) { InterstisialUnitId = interstisialUnitId; }
 
 	public void LoadInterstitialAd() {
+		if (offline) return;
 		loaded = true;
 		OnInterstitialLoaded();
 	}

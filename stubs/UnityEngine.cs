@@ -169,7 +169,7 @@ namespace UnityEngine {
 
 		public bool isPlaying { get { return Engine.clock < playingUntil; } }
 		public void Play() { Sound(clip); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { Sound(clip); }
+		public void PlayOneShot(AudioClip clip) { Sound(clip); }
 
 		void Sound(AudioClip sound) {
 			playingUntil = Engine.clock + sound.length;

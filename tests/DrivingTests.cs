@@ -104,6 +104,11 @@ public class DrivingTests : LevelTest {
 		Run("set Car.VehicleParent.driftDist 10", "frame", "frame");
 		Assert.Equal(30, PlayerPrefs.GetFloat("MaxDrift"));
 		Assert.Equal(150, PlayerPrefs.GetFloat("MaxScore"));
+
+		Load(3, "float Helezon=0.6", "float Camber=0.5");
+		Object("Car").name = "06 Bike(Clone)";
+		Run("frame");
+		Assert.All(Engine.scene.Where(o => o.name.StartsWith("Wheel")), wheel => Assert.Equal(0.3f, wheel.GetComponent<WheelCollider>().suspensionDistance));
 	}
 
 	[Theory]

@@ -8,7 +8,7 @@ public class MenuTests : LevelTest {
 
 	[Fact]
 	public void GarageStepsThroughTheCarsAndSellsThem() {
-		Load(1, "int ChoseCarInt=16", "float MaxScore=1234.2");
+		Load(1, "int ChoseCarInt=0", "float MaxScore=1234.2");
 		Run("frame");
 		Assert.Equal(0, garage.counter);
 		Assert.Equal(new[] { 0f, 500, 1000 }, garage.scoreList.Take(3));
@@ -31,7 +31,7 @@ public class MenuTests : LevelTest {
 		Assert.Contains("float 03 Race Car=1000", prefsFile);
 		Assert.False(Object("Lock").activeSelf);
 
-		Run("load Menu", "frame", "send Garage Geri", "frame");
+		Run("load Menu", "frame");
 		Assert.Equal(1, garage.counter);
 		Assert.Equal(0, garage.scoreList[1]);
 		Run("send Garage PlayGame", "frame");
@@ -42,7 +42,7 @@ public class MenuTests : LevelTest {
 
 	[Fact]
 	public void LockedCarsNeitherPlayNorSellWithoutCash() {
-		Load(1, "int ChoseCarInt=0", "float MaxScore=400");
+		Load(1, "int ChoseCarInt=1", "float MaxScore=400");
 		Run("frame", "send Garage PlayGame", "send Garage UnLockCar", "frame");
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.Equal(500, garage.scoreList[1]);

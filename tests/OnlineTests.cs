@@ -96,6 +96,9 @@ public class OnlineTests : LevelTest {
 		Application.CancelQuit();
 		Run("load 3", "send AdMob ShowAD");
 		Assert.False(Engine.quit);
+		AndroidAdMobController.instance.offline = true;
+		Run("send AdMob ShowAD", "send AdMob ClosingAD");
+		Assert.True(Engine.quit);
 	}
 
 	[Fact]

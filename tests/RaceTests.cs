@@ -24,13 +24,16 @@ public class RaceTests : LevelTest {
 		Run("frame 180");
 		Assert.Same(race.lightTexture[0], StartLight());
 		Assert.All(race.racers, r => Assert.Equal(RigidbodyConstraints.None, r.rigidbody.constraints));
+		Assert.All(race.racersAI, ai => Assert.True(ai.isRacer && ai.isNeedSensor && !ai.isRandom));
 
 		Run("send Finish OnTriggerEnter Racer2(Clone)", "frame 5");
-		Assert.Equal(new[] { "Racer 2 / +300 Skor", "Racer 2 / +200 Skor", "Racer 2 / +100 Skor" }, race.labels.Select(l => l.text));
-		Assert.Equal(1600, PlayerPrefs.GetFloat("MaxScore"));
+		Assert.Equal(0, Get<UIPanel>("ScorePanel").alpha);
+		Run("send Finish OnTriggerEnter Car", "frame", "send Finish OnTriggerEnter Racer1(Clone)", "frame");
+		Assert.Equal(new[] { "Racer 2 / +300 Skor", "You / +200 Skor", "" }, race.labels.Select(l => l.text));
+		Assert.Equal(1200, PlayerPrefs.GetFloat("MaxScore"));
 		Assert.False(Object("Buttons").activeSelf);
 		Assert.Equal(1, Get<UIPanel>("ScorePanel").alpha);
-		Assert.Contains("float MaxScore=1600", prefsFile);
+		Assert.Contains("float MaxScore=1200", prefsFile);
 	}
 
 	[Fact]

@@ -9,7 +9,7 @@ public class StartTests : LevelTest {
 		Run("frame");
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Run("frame");
-		Assert.Equal("Drag Car", Get<UILabel>("CarName").text);
+		Assert.Equal("Drift Car", Get<UILabel>("CarName").text);
 		Assert.Contains("string isOnline=False", prefsFile);
 	}
 }

@@ -4,7 +4,8 @@ using System;
 [Serializable]
 public class Finish:MonoBehaviour
 {
-	// The finish line's trigger: set once a car crosses it, with that car's object.
+	// The finish line's trigger: set for the frame in which a car crosses it, with that car's object,
+	// so RaceManager counts each crossing once.
 	public bool trigged = false;
 	public GameObject triggedObj;
 
@@ -12,6 +13,10 @@ public class Finish:MonoBehaviour
 	{
 		trigged = true;
 		triggedObj = other.gameObject;
+	}
+	virtual public void LateUpdate()
+	{
+		trigged = false;
 	}
 	virtual public void Main()
 	{}

@@ -591,7 +591,7 @@ public class GasScript : MonoBehaviour {
 		_car = car.gameObject;
 		// The car's object name is compared exactly. A car with this name keeps its own suspension
 		// and camber.
-		if (_car.name!="06 Bike(Clone")
+		if (_car.name!="06 Bike(Clone)")
 		{
 			foreach (WheelCollider wheelCollider in wheelColliders){
 				// For example, a stored value of 0.6 gives a suspension distance of 0.2.

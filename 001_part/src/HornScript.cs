@@ -16,7 +16,7 @@ public class HornScript:MonoBehaviour
 	{
 		// Skip the tap while the horn is still sounding, so taps never overlap.
 		if(!horn.isPlaying)
-		{horn.PlayOneShot(hornClip,hornClip.length);}
+		{horn.PlayOneShot(hornClip);}
 	}
 	virtual public void Main()
 	{}

@@ -101,9 +101,8 @@ public class RaceManager:MonoBehaviour
 			AICarScript[] bj;
 			unchecked
 			{
-				// These flags are set on the racerPrefabs entries, the objects Start instantiates
-				// from.
-				for(bj = racerPrefabs;j < bj.Length;j++)
+				// These flags are set on the AI cars found in the scene, the ones Start spawned.
+				for(bj = racersAI;j < bj.Length;j++)
 				{
 
 					bj[j].isRacer = true; 
@@ -149,7 +148,6 @@ public class RaceManager:MonoBehaviour
 
 			//Desc
 			GameObject go = finish.triggedObj;
-			// The finisher's description becomes the text of every score label.
 			if(finish.trigged == true)
 			{
 				vp = (VehicleParent)go.GetComponent("VehicleParent");
@@ -167,16 +165,16 @@ public class RaceManager:MonoBehaviour
 				
 				//Desc
 				if(winner1 == null)winner1 = finish.triggedObj;//if car is not recorded ,record next one
-				// The != checks stop a car that stays on the trigger from taking two places.
+				// The != checks stop a car that crosses the line again from taking two places.
 				if(winner1 != null && winner2 == null && winner1 != finish.triggedObj)winner2 = finish.triggedObj;//if 1st is gone record next one
 				if(winner1 != null && winner2 != null && winner3 == null && winner1 != finish.triggedObj && winner2 != finish.triggedObj)winner3 = finish.triggedObj;//if 1st 2nd is gone record next one
 				
 				//Lap ZERO
 				if(laps == 0){
 					
-					// laps 0 is the only state that shows the score. ShowScore sets laps to -1, so
-					// this runs once.
-					if(winner1.gameObject != null || vp.ai == false)
+					// laps 0 is the only state that shows the score, once the player's car crosses.
+					// ShowScore sets laps to -1, so this runs once.
+					if(winner1.gameObject != null && vp.ai == false)
 					{
 						if(showScore == false)
 							ShowScore();
@@ -197,18 +195,19 @@ public class RaceManager:MonoBehaviour
 	{
 		
 		{
-			// Places 1 to 3 give 300, 200 and 100, so MaxScore grows by 600 per call while
-			// showScore is false.
+			GameObject[] winners = {winner1, winner2, winner3};
+			// Places 1 to 3 give 300, 200 and 100. Update calls this when the player's car crosses,
+			// so finish.triggedObj is the player: only its place adds to MaxScore.
 			for (int i =0;i < 3 ; i++) 
 			{
 				var myScore = ((3-i) * 100);
-				if(showScore == false)
+				if(showScore == false && winners[i] == finish.triggedObj)
 				{
 					
 					PlayerPrefs.SetFloat("MaxScore" , PlayerPrefs.GetFloat("MaxScore") + myScore);
 					PlayerPrefs.Save();
 				}
-				labels[i].text = (youDescription + " / +" + myScore + " Skor");
+				if(winners[i] != null)labels[i].text = (((VehicleParent)winners[i].GetComponent("VehicleParent")).description + " / +" + myScore + " Skor");
 			}
 			buttons.SetActive(false);
 			panel.alpha = 1;

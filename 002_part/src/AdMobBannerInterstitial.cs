@@ -10,6 +10,7 @@ public class AdMobBannerInterstitial : MonoBehaviour {
 	
 	
 	public bool closing=false;
+	bool loaded=false;
 	
 	void Awake() {
 		if(SA_Singleton<AndroidAdMobController>.instance.IsInited) {
@@ -33,11 +34,11 @@ public class AdMobBannerInterstitial : MonoBehaviour {
 	}
 	
 	void OnInterstisialsLoaded() {
-		
+		loaded = true;
 	}
 	
 	void OnInterstisialsOpen() {
-		
+		loaded = false;
 		
 	}
 	
@@ -60,7 +61,8 @@ public class AdMobBannerInterstitial : MonoBehaviour {
 	public void ClosingAD()
 	{	Application.CancelQuit ();
 		closing = true;
-		ShowAD ();
+		// With no interstitial loaded no close event would come to quit on.
+		if (loaded) ShowAD (); else Application.Quit ();
 		
 		
 	}

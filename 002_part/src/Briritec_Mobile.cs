@@ -135,8 +135,8 @@ public class SelectCar : MonoBehaviour {
         }
     }
     private void Start() {
-        // Ileri steps one past the saved index before spawning, wrapping to 0 after the last car.
-        this.counter = PlayerPrefs.GetInt("ChoseCarInt");
+        // Ileri steps one on before spawning, so it starts one below the saved car.
+        this.counter = PlayerPrefs.GetInt("ChoseCarInt") - 1;
         this.Ileri();
         // Load must run before Control, which only seeds prices when every stored price is 0.
         this.Load();
