@@ -1,9 +1,6 @@
 using System;
-using System.Text;
-using System.Diagnostics;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using Debug = UnityEngine.Debug;
 #region AnimationColorSlider
 public class AnimationColorSlider : MonoBehaviour {
     public UISliderColors firstSlider;
