@@ -117,7 +117,7 @@ public class SelectCar : MonoBehaviour {
     public int counter;
     private float maxScore;
     private float oldMaxScore;
-    private bool _Control;
+    private bool allPricesZero;
     public GameObject[] carList = new GameObject[4];
     public float[] scoreList = new float[0];
     public float artisMik = 500f;
@@ -165,28 +165,25 @@ public class SelectCar : MonoBehaviour {
         for (int i = 0; i < this.scoreList.Length; i++) {
             // The prefab name is the PlayerPrefs key, so renaming a prefab loses its stored price.
             // scoreList must not be longer than carList.
-            string key = this.carList[i].name;
-            float value = this.scoreList[i];
-            PlayerPrefs.SetFloat(key, value);
+            PlayerPrefs.SetFloat(this.carList[i].name, this.scoreList[i]);
             PlayerPrefs.Save();
         }
     }
     public void Load() {
         for (int i = 0; i < this.scoreList.Length; i++) {
-            string key = this.carList[i].name;
-            this.scoreList[i] = PlayerPrefs.GetFloat(key);
+            this.scoreList[i] = PlayerPrefs.GetFloat(this.carList[i].name);
         }
     }
     public void Control() {
         for (int i = 0; i < this.scoreList.Length; i++) {
-            // The loop stops at the first non-zero price, so _Control stays true only if every
+            // The loop stops at the first non-zero price, so allPricesZero stays true only if every
             // price is 0. With an empty list it keeps its default of false.
-            this._Control = (this.scoreList[i] == 0) ? (true) : (false);
-            if (this._Control == false) {
+            this.allPricesZero = this.scoreList[i] == 0;
+            if (this.allPricesZero == false) {
                 i = this.scoreList.Length;
             }
         }
-        if (this._Control == true) {
+        if (this.allPricesZero == true) {
             for (int i = 0; i < this.scoreList.Length; i++) {
                 // Seeds prices from the list index. With artisMik 500 that gives 0, 500, 1000 and
                 // 1500, so car 0 is free. These prices are not written until Save runs.
@@ -211,8 +208,7 @@ public class SelectCar : MonoBehaviour {
         }
         this.counter--;
         UnityEngine.Object.Destroy(this.activeCar);
-        this.activeCar = this.carList[this.counter];
-        this.activeCar = UnityEngine.Object.Instantiate(this.activeCar, this.transform.position, Quaternion.identity) as GameObject;
+        this.activeCar = UnityEngine.Object.Instantiate(this.carList[this.counter], this.transform.position, Quaternion.identity) as GameObject;
         // The slider scripts read this key every frame to choose which material to tint.
         PlayerPrefs.SetInt("ChoseCarInt", this.counter);
         PlayerPrefs.Save();
@@ -224,8 +220,7 @@ public class SelectCar : MonoBehaviour {
         }
         this.counter++;
         UnityEngine.Object.Destroy(this.activeCar);
-        this.activeCar = this.carList[this.counter];
-        this.activeCar = UnityEngine.Object.Instantiate(this.activeCar, this.transform.position, Quaternion.identity) as GameObject;
+        this.activeCar = UnityEngine.Object.Instantiate(this.carList[this.counter], this.transform.position, Quaternion.identity) as GameObject;
         PlayerPrefs.SetInt("ChoseCarInt", this.counter);
         PlayerPrefs.Save();
     }
@@ -246,7 +241,7 @@ public class SetSettings : MonoBehaviour {
     private float _volume;
     private bool _smartCar;
     private bool _gear;
-    private string __control;
+    private string controlName;
     private bool onValueC;
     private void Start() {
         string[] names = QualitySettings.names;
@@ -263,13 +258,13 @@ public class SetSettings : MonoBehaviour {
         PlayerPrefs.Save();
     }
     public void LoadSetting() {
-        this.__control = PlayerPrefs.GetString("control");
+        this.controlName = PlayerPrefs.GetString("control");
         // smartCar and F1 must already hold "True" or "False", or Boolean.Parse throws.
         this._smartCar = Boolean.Parse(PlayerPrefs.GetString("smartCar"));
         this._gear = Boolean.Parse(PlayerPrefs.GetString("F1"));
         this.gear.value = this._gear;
         this.smartCar.value = this._smartCar;
-        this.control.value = this.__control;
+        this.control.value = this.controlName;
         if (this.onValueC == false) {
             this.quality.value = PlayerPrefs.GetString("Quality");
         }
