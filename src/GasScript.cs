@@ -125,28 +125,25 @@ public class GasScript : MonoBehaviour {
 		//buttons postion on GUI
 		
 		//Right Screen buttons
-		int width10 = Screen.width / 10;
 		// Sizes use integer division where both operands are int, so fractions are dropped. For a
 		// 1280-pixel-wide screen the gas pedal is 128 wide, x = -128, height 256, and y =
 		// -1280/7.5/2 ≈ -85.3.
 		Rect gasInset = gasPedal.guiTexture.pixelInset;
-		gasInset.width = width10; 
+		gasInset.width = Screen.width / 10; 
 		gasInset.x = -Screen.width / 5 / 2; 
 		gasInset.height = Screen.width / 5; 
 		gasInset.y = -Screen.width / 7.5f / 2; 
 		gasPedal.guiTexture.pixelInset = gasInset;
 		
-		int width5 = Screen.width / 5;
 		Rect frenInset = frenPedal.guiTexture.pixelInset;
-		frenInset.width = width5; 
+		frenInset.width = Screen.width / 5; 
 		frenInset.x = -Screen.width / 5 / 2; 
 		frenInset.height = Screen.width / 7.5f; 
 		frenInset.y = -Screen.width / 7.5f / 2; 
 		frenPedal.guiTexture.pixelInset = frenInset;
 		
-		int width51 = Screen.width / 5;
 		Rect handBrakeInset = handBrakeTexture.guiTexture.pixelInset;
-		handBrakeInset.width = width51; 
+		handBrakeInset.width = Screen.width / 5; 
 		handBrakeInset.x = -Screen.width / 5 / 2; 
 		handBrakeInset.height = Screen.width / 5; 
 		handBrakeInset.y = -Screen.width / 5 / 2; 
@@ -155,27 +152,24 @@ public class GasScript : MonoBehaviour {
 
 		// Float division here keeps the fraction. At 1280 wide the boost button is about 170.7
 		// wide and 85.3 high.
-		float width7 = Screen.width / 3.75f / 2;
 		Rect boostInset = boostButton.guiTexture.pixelInset;
-		boostInset.width = width7; 
+		boostInset.width = Screen.width / 3.75f / 2; 
 		boostInset.x = -Screen.width / 7.5f / 2; 
 		boostInset.height = Screen.width / 7.5f / 2; 
 		boostInset.y = -Screen.width / 7.5f / 4;
 		boostButton.guiTexture.pixelInset = boostInset;
 
 		//Left Screen buttons
-		int width8 = Screen.width / 5;
 		Rect rightInset = right.guiTexture.pixelInset;
-		rightInset.width = width8; 
+		rightInset.width = Screen.width / 5; 
 		rightInset.x = -Screen.width / 5 / 2; 
 		rightInset.height = Screen.width / 5; 
 		rightInset.y = -Screen.width / 5 / 2; 
 		right.guiTexture.pixelInset = rightInset;
 
 
-		int width9 = Screen.width / 5;
 		Rect leftInset = left.guiTexture.pixelInset;
-		leftInset.width = width9; 
+		leftInset.width = Screen.width / 5; 
 		leftInset.x = -Screen.width / 5 / 2; 
 		leftInset.height = Screen.width / 5; 
 		leftInset.y = -Screen.width / 5 / 2; 
@@ -184,9 +178,8 @@ public class GasScript : MonoBehaviour {
 
 		// The left handbrake is the largest control. At 1280 wide it is 512 wide and 256 high,
 		// centred by the negative half-width offset.
-		float width91 = Screen.width / 2.5f; 
 		Rect handBrakeLeftInset = handBrakeLeft.guiTexture.pixelInset;
-		handBrakeLeftInset.width = width91; 
+		handBrakeLeftInset.width = Screen.width / 2.5f; 
 		handBrakeLeftInset.x = -Screen.width / 2.5f / 2; 
 		handBrakeLeftInset.height = Screen.width / 2.5f / 2; 
 		handBrakeLeftInset.y = -Screen.width / 2.5f / 4; 
@@ -194,26 +187,23 @@ public class GasScript : MonoBehaviour {
 
 
 		// At 1280 wide the f1 button is 64 wide and 128 high, offset by -32 and -64.
-		int width30 = Screen.width / 10 / 2;
 		Rect f1Inset = f1.guiTexture.pixelInset;
-		f1Inset.width = width30; 
+		f1Inset.width = Screen.width / 10 / 2; 
 		f1Inset.x = -Screen.width / 10 / 4; 
 		f1Inset.height = Screen.width / 5 / 2; 
 		f1Inset.y = -Screen.width / 10 / 2;
 		f1.guiTexture.pixelInset = f1Inset;
 
 
-		float width11 = Screen.width / 7.5f; 
 		Rect shiftUpInset = shiftUp.guiTexture.pixelInset;
-		shiftUpInset.width = width11; 
+		shiftUpInset.width = Screen.width / 7.5f; 
 		shiftUpInset.x = -Screen.width / 7.5f / 2; 
 		shiftUpInset.height = Screen.width / 3.75f; 
 		shiftUpInset.y = -Screen.width / 3.75f / 2; 
 		shiftUp.guiTexture.pixelInset = shiftUpInset;
 		
-		float width12 = Screen.width / 7.5f; 
 		Rect shiftDownInset = shiftDown.guiTexture.pixelInset;
-		shiftDownInset.width = width12; 
+		shiftDownInset.width = Screen.width / 7.5f; 
 		shiftDownInset.x = -Screen.width / 7.5f / 2; 
 		shiftDownInset.height = Screen.width / 3.75f; 
 		shiftDownInset.y = -Screen.width / 3.75f / 2; 
@@ -587,11 +577,9 @@ public class GasScript : MonoBehaviour {
 		if (wheels.Length == 0){
 			wheels = car.transform.GetComponentsInChildren(typeof(CarWheelScript));
 		}
-		GameObject _car;
-		_car = car.gameObject;
 		// The car's object name is compared exactly. A car with this name keeps its own suspension
 		// and camber.
-		if (_car.name!="06 Bike(Clone)")
+		if (car.gameObject.name!="06 Bike(Clone)")
 		{
 			foreach (WheelCollider wheelCollider in wheelColliders){
 				// For example, a stored value of 0.6 gives a suspension distance of 0.2.
@@ -615,9 +603,9 @@ public class GasScript : MonoBehaviour {
 		maxDrift = PlayerPrefs.GetFloat("MaxDrift");
 		maxJump = PlayerPrefs.GetFloat("MaxJump");
 		
-		driftScore = (Mathf.Round(car.driftDist*1));
+		driftScore = Mathf.Round(car.driftDist);
 		// The jump score is the larger of air distance and air height, rounded to a whole number.
-		jumpScore = (Mathf.Round(Mathf.Max(car.airDistance,car.airHeight)*1));
+		jumpScore = Mathf.Round(Mathf.Max(car.airDistance,car.airHeight));
 		
 		// Yellow is tested first, so either score in 25..99 wins over green. For example, drift 30
 		// with jump 150 shows yellow. Green needs a score of 100 or more with neither in 25..99.
@@ -669,40 +657,40 @@ public class GasScript : MonoBehaviour {
 		
 		if (!noLight){
 			if ((car.ebrakeInput>0)||(car.brakeInput>0)){
-				((Component)RStop).gameObject.SetActive(true);
-				((Component)LStop).gameObject.SetActive(true);
+				RStop.gameObject.SetActive(true);
+				LStop.gameObject.SetActive(true);
 			}else{
-				((Component)RStop).gameObject.SetActive(false);
-				((Component)LStop).gameObject.SetActive(false);
+				RStop.gameObject.SetActive(false);
+				LStop.gameObject.SetActive(false);
 			}
 			
 			// Reversing turns on the reverse lights and forces the stop lights on. This check runs
 			// after the brake check so that reversing overrides it.
 			if (car.gear<0){
-				((Component)RBackSignal).gameObject.SetActive(true);
-				((Component)LBackSignal).gameObject.SetActive(true);
-				((Component)RStop).gameObject.SetActive(true);
-				((Component)LStop).gameObject.SetActive(true);
+				RBackSignal.gameObject.SetActive(true);
+				LBackSignal.gameObject.SetActive(true);
+				RStop.gameObject.SetActive(true);
+				LStop.gameObject.SetActive(true);
 			}else{
-				((Component)RBackSignal).gameObject.SetActive(false);
-				((Component)LBackSignal).gameObject.SetActive(false);
+				RBackSignal.gameObject.SetActive(false);
+				LBackSignal.gameObject.SetActive(false);
 			}
 			
 			// Turn signals run only while no hazard blink is active. The opposite side is switched
 			// off so only one side flashes.
 			if (car.steerInput<0 && !blinking){
 				StartCoroutine(BlinkLeftSignal(.35f));
-				((Component)RSignal).gameObject.SetActive(false);
-				((Component)RFrontSignal).gameObject.SetActive(false);
+				RSignal.gameObject.SetActive(false);
+				RFrontSignal.gameObject.SetActive(false);
 			}else if (car.steerInput>0 && !blinking){
 				StartCoroutine(BlinkRightSignal(.35f));
-				((Component)LSignal).gameObject.SetActive(false);
-				((Component)LFrontSignal).gameObject.SetActive(false);
+				LSignal.gameObject.SetActive(false);
+				LFrontSignal.gameObject.SetActive(false);
 			}else if(!blinking && !noLight){
-				((Component)RSignal).gameObject.SetActive(false);
-				((Component)LSignal).gameObject.SetActive(false);
-				((Component)RFrontSignal).gameObject.SetActive(false);
-				((Component)LFrontSignal).gameObject.SetActive(false);
+				RSignal.gameObject.SetActive(false);
+				LSignal.gameObject.SetActive(false);
+				RFrontSignal.gameObject.SetActive(false);
+				LFrontSignal.gameObject.SetActive(false);
 			}
 		}
 		
@@ -716,27 +704,27 @@ public class GasScript : MonoBehaviour {
 	/// </summary>
 	public virtual System.Collections.IEnumerator BlinkLeftSignal ( float setTime  ){
 		if (!(signalTime>0)){
-			((Component)LSignal).gameObject.SetActive(true);
-			((Component)LFrontSignal).gameObject.SetActive(true);
+			LSignal.gameObject.SetActive(true);
+			LFrontSignal.gameObject.SetActive(true);
 			yield return new WaitForSeconds(.5f);
 			signalTime = setTime;
 		}else{
 			signalTime -= Time.deltaTime;
-			((Component)LSignal).gameObject.SetActive(false);
-			((Component)LFrontSignal).gameObject.SetActive(false);
+			LSignal.gameObject.SetActive(false);
+			LFrontSignal.gameObject.SetActive(false);
 		}
 	}
 
 	public virtual System.Collections.IEnumerator BlinkRightSignal ( float setTime  ){
 		if (!(signalTime>0)){
-			((Component)RSignal).gameObject.SetActive(true);
-			((Component)RFrontSignal).gameObject.SetActive(true);
+			RSignal.gameObject.SetActive(true);
+			RFrontSignal.gameObject.SetActive(true);
 			yield return new WaitForSeconds(.5f);
 			signalTime = setTime;
 		}else{
 			signalTime -= Time.deltaTime;
-			((Component)RSignal).gameObject.SetActive(false);
-			((Component)RFrontSignal).gameObject.SetActive(false);
+			RSignal.gameObject.SetActive(false);
+			RFrontSignal.gameObject.SetActive(false);
 		}
 	}
 
@@ -745,18 +733,18 @@ public class GasScript : MonoBehaviour {
 		// the first call onward.
 		blinking = true;
 		if (!(signalTime>0)){
-			((Component)RSignal).gameObject.SetActive(true);
-			((Component)LSignal).gameObject.SetActive(true);
-			((Component)RFrontSignal).gameObject.SetActive(true);
-			((Component)LFrontSignal).gameObject.SetActive(true);
+			RSignal.gameObject.SetActive(true);
+			LSignal.gameObject.SetActive(true);
+			RFrontSignal.gameObject.SetActive(true);
+			LFrontSignal.gameObject.SetActive(true);
 			yield return new WaitForSeconds(.5f);
 			signalTime = setTime;
 		}else{
 			signalTime -= Time.deltaTime;
-			((Component)RSignal).gameObject.SetActive(false);
-			((Component)LSignal).gameObject.SetActive(false);
-			((Component)RFrontSignal).gameObject.SetActive(false);
-			((Component)LFrontSignal).gameObject.SetActive(false);
+			RSignal.gameObject.SetActive(false);
+			LSignal.gameObject.SetActive(false);
+			RFrontSignal.gameObject.SetActive(false);
+			LFrontSignal.gameObject.SetActive(false);
 		}
 	}
 
