@@ -68,52 +68,41 @@ public class RaceManager:MonoBehaviour
 
 		if(isRacing == false && smartCar == true)
 		{
-			int i =0 ;
-			AICarScript[] ab  ;
-			checked
+			for(int i = 0;i < racersAI.Length;i++)
 			{
-				for(ab = racersAI;i < ab.Length;i++)
+				if(isLikeARacer == true)
 				{
-					if(isLikeARacer == true)
+					racersAI[i].isRacer = true; 
+					racersAI[i].isNeedSensor = true;
+					if(isLikeADrunk == true)
 					{
-						ab[i].isRacer = true; 
-						ab[i].isNeedSensor = true;
-						if(isLikeADrunk == true)
-						{
-							ab[i].isRandom = true;
-						}
-						else
-						{ab[i].isRandom = false;}
+						racersAI[i].isRandom = true;
 					}
 					else
-					{
-						ab[i].isRacer = false;
-						ab[i].isNeedSensor = false;
-						ab[i].isRandom = true;
-					}
+					{racersAI[i].isRandom = false;}
 				}
-
+				else
+				{
+					racersAI[i].isRacer = false;
+					racersAI[i].isNeedSensor = false;
+					racersAI[i].isRandom = true;
+				}
 			}
 		}
 		else if(isRacing == true && smartCar == true )
 		{
-			int j = 0 ;
-			AICarScript[] bj;
-			unchecked
+			// These flags are set on the AI cars found in the scene, the ones Start spawned.
+			for(int j = 0;j < racersAI.Length;j++)
 			{
-				// These flags are set on the AI cars found in the scene, the ones Start spawned.
-				for(bj = racersAI;j < bj.Length;j++)
-				{
 
-					bj[j].isRacer = true; 
-					bj[j].isNeedSensor = true;
-					bj[j].isRandom = false;
-				}
+				racersAI[j].isRacer = true; 
+				racersAI[j].isNeedSensor = true;
+				racersAI[j].isRandom = false;
 			}
 		}
 		// Keep rescanning the scene each frame until at least racersLenght cars are found.
-		if(racers.Length < racersLenght){racers=(VehicleParent[])UnityEngine.Object.FindObjectsOfType((typeof(VehicleParent)));}
-		if(racersAI.Length < racersLenght){racersAI=(AICarScript[])UnityEngine.Object.FindObjectsOfType((typeof(AICarScript)));}
+		if(racers.Length < racersLenght){racers=(VehicleParent[])UnityEngine.Object.FindObjectsOfType(typeof(VehicleParent));}
+		if(racersAI.Length < racersLenght){racersAI=(AICarScript[])UnityEngine.Object.FindObjectsOfType(typeof(AICarScript));}
 
 		if(isRacing == true)
 		{
@@ -123,7 +112,7 @@ public class RaceManager:MonoBehaviour
 				// With the default 15, cooldown/3 gives index 4, then 3, then 2 before the lights
 				// clear at 6. For example, 8.9 shows lightTexture[2], so at least 5 textures are
 				// needed.
-				cooldown -= 1 * Time.deltaTime;
+				cooldown -= Time.deltaTime;
 				lightGUI[0].guiTexture.texture = this.lightTexture[(int)(cooldown/3)];
 				lightGUI[1].guiTexture.texture = this.lightTexture[(int)(cooldown/3)];
 				lightGUI[2].guiTexture.texture = this.lightTexture[(int)(cooldown/3)];
@@ -147,10 +136,9 @@ public class RaceManager:MonoBehaviour
 			}
 
 			//Desc
-			GameObject go = finish.triggedObj;
 			if(finish.trigged == true)
 			{
-				vp = (VehicleParent)go.GetComponent("VehicleParent");
+				vp = (VehicleParent)finish.triggedObj.GetComponent("VehicleParent");
 				youDescription = vp.description;
 
 
@@ -198,7 +186,7 @@ public class RaceManager:MonoBehaviour
 			GameObject[] winners = {winner1, winner2, winner3};
 			// Places 1 to 3 give 300, 200 and 100. Update calls this when the player's car crosses,
 			// so finish.triggedObj is the player: only its place adds to MaxScore.
-			for (int i =0;i < 3 ; i++) 
+			for (int i =0;i < winners.Length ; i++) 
 			{
 				var myScore = ((3-i) * 100);
 				if(showScore == false && winners[i] == finish.triggedObj)
@@ -207,7 +195,7 @@ public class RaceManager:MonoBehaviour
 					PlayerPrefs.SetFloat("MaxScore" , PlayerPrefs.GetFloat("MaxScore") + myScore);
 					PlayerPrefs.Save();
 				}
-				if(winners[i] != null)labels[i].text = (((VehicleParent)winners[i].GetComponent("VehicleParent")).description + " / +" + myScore + " Skor");
+				if(winners[i] != null)labels[i].text = ((VehicleParent)winners[i].GetComponent("VehicleParent")).description + " / +" + myScore + " Skor";
 			}
 			buttons.SetActive(false);
 			panel.alpha = 1;
