@@ -31,45 +31,42 @@ public class mobileDirection:MonoBehaviour
         //DIREKSIYONBOYUTUZARTA
         direksiyonEbat = Screen.width / 4;
         //DIREKSIYONUNEKRANKONUMU
-        direksiyonKonum = new Rect((float)this.RectX * this.direksiyonEbat / 256 - this.direksiyonEbat / 2, (float)Screen.height - (float)this.RectY * this.direksiyonEbat / 256 - this.direksiyonEbat / 2, this.direksiyonEbat, this.direksiyonEbat);
+        direksiyonKonum = new Rect(this.RectX * this.direksiyonEbat / 256 - this.direksiyonEbat / 2, Screen.height - this.RectY * this.direksiyonEbat / 256 - this.direksiyonEbat / 2, this.direksiyonEbat, this.direksiyonEbat);
         //DIREKSIYON KONTROLÜ
         this.direksiyonTutuluyor = false;
         //DIREKSIYONMERKEZI
-        this.direksiyonMerkez = new Vector2(this.direksiyonKonum.x + this.direksiyonKonum.width * 0.5f, (float)Screen.height - this.direksiyonKonum.y - this.direksiyonKonum.height * 0.5f);
+        this.direksiyonMerkez = new Vector2(this.direksiyonKonum.x + this.direksiyonKonum.width * 0.5f, Screen.height - this.direksiyonKonum.y - this.direksiyonKonum.height * 0.5f);
         //EGIMTA
         this.direksiyonEgim = 0;
     }
     //EGIM
     public virtual float EgimiAl()
     {
-        return (float)this.direksiyonEgim / this.maksimumDonusAcisi;
+        return this.direksiyonEgim / this.maksimumDonusAcisi;
     }
     //guncellemeler
     public virtual void Update()
     {
         // This static copy is set before this frame's turn, so it lags by one frame. It stays
         // within -1 to 1.
-        mobileDirection._egim = (float)this.direksiyonEgim / this.maksimumDonusAcisi;
+        mobileDirection._egim = this.direksiyonEgim / this.maksimumDonusAcisi;
         Vector2 parmakPozisyon;
         if (this.direksiyonTutuluyor)
         {
             // If the tracked finger is absent this frame, the position stays at (0,0).
             parmakPozisyon = default(Vector2);
             int i = 0;
-            checked
+            Touch[] tempTouches = Input.touches;
+            for(i = 0; i < tempTouches.Length; i++)
             {
-                Touch[] tempTouches = Input.touches;
-                for(i = 0; i < tempTouches.Length; i++)
+                if (tempTouches[i].fingerId == this.parmakId)
                 {
-                    if (tempTouches[i].fingerId == this.parmakId)
+                    parmakPozisyon = tempTouches[i].position;
+                    // On release, this frame's movement still applies, and centring starts
+                    // next frame.
+                    if (tempTouches[i].phase == TouchPhase.Ended || tempTouches[i].phase == TouchPhase.Canceled)
                     {
-                        parmakPozisyon = tempTouches[i].position;
-                        // On release, this frame's movement still applies, and centring starts
-                        // next frame.
-                        if (tempTouches[i].phase == TouchPhase.Ended || tempTouches[i].phase == TouchPhase.Canceled)
-                        {
-                            this.direksiyonTutuluyor = false;
-                        }
+                        this.direksiyonTutuluyor = false;
                     }
                 }
             }
@@ -83,11 +80,11 @@ public class mobileDirection:MonoBehaviour
                 {
                     // The wheel turns by the change since last frame. On the right side, going
                     // from 30 to 45 lowers the angle by 15.
-                    this.direksiyonEgim = checked((float)(this.direksiyonEgim - (parmakYonu - (float)this.direksiyonEskiEgim)));
+                    this.direksiyonEgim = this.direksiyonEgim - (parmakYonu - this.direksiyonEskiEgim);
                 }
                 else
                 {
-                    this.direksiyonEgim = checked((float)(this.direksiyonEgim + (parmakYonu - (float)this.direksiyonEskiEgim)));
+                    this.direksiyonEgim = this.direksiyonEgim + (parmakYonu - this.direksiyonEskiEgim);
                 }
             }
             if (!(this.direksiyonEgim <= this.maksimumDonusAcisi))
@@ -104,23 +101,20 @@ public class mobileDirection:MonoBehaviour
         else
         {
             int j = 0;
-            checked
+            Touch[] tempTouches2 = Input.touches;
+            for ( j = 0; j < tempTouches2.Length; j++)
             {
-                Touch[] tempTouches2 = Input.touches;
-                for ( j = 0; j < tempTouches2.Length; j++)
+                if (tempTouches2[j].phase == TouchPhase.Moved || tempTouches2[j].phase == TouchPhase.Stationary || tempTouches2[j].phase == TouchPhase.Began)
                 {
-                    if (tempTouches2[j].phase == TouchPhase.Moved || tempTouches2[j].phase == TouchPhase.Stationary || tempTouches2[j].phase == TouchPhase.Began)
+                    // Touch y runs bottom-up while the GUI Rect runs top-down, so y is flipped
+                    // before Contains.
+                    if (direksiyonKonum.Contains(new Vector2(tempTouches2[j].position.x, Screen.height - tempTouches2[j].position.y)))
                     {
-                        // Touch y runs bottom-up while the GUI Rect runs top-down, so y is flipped
-                        // before Contains.
-                        if (direksiyonKonum.Contains(new Vector2(tempTouches2[j].position.x, (float)Screen.height - tempTouches2[j].position.y)))
-                        {
-                            this.direksiyonTutuluyor = true;
-                            this.direksiyonEskiEgim = Vector2.Angle(Vector2.up, tempTouches2[j].position - direksiyonMerkez);
-                            // If several touches hit the wheel, the last one in the array is
-                            // tracked.
-                            this.parmakId = tempTouches2[j].fingerId;
-                        }
+                        this.direksiyonTutuluyor = true;
+                        this.direksiyonEskiEgim = Vector2.Angle(Vector2.up, tempTouches2[j].position - direksiyonMerkez);
+                        // If several touches hit the wheel, the last one in the array is
+                        // tracked.
+                        this.parmakId = tempTouches2[j].fingerId;
                     }
                 }
             }
