@@ -494,7 +494,7 @@ public class GasScript : MonoBehaviour {
 			// changes to quality are not applied.
 			damageFalse = (CarDamage)car.gameObject.GetComponent("CarDamage");
 			// Damage runs only at quality level 3 or above.
-			if(!(quality>=3)){// < QualityLevel.High
+			if(quality<3){// < QualityLevel.High
 				damageFalse.enabled = false;
 			}else{
 				damageFalse.enabled = true;
@@ -703,7 +703,7 @@ public class GasScript : MonoBehaviour {
 	/// frame's time is taken off and the lights go off.
 	/// </summary>
 	public virtual System.Collections.IEnumerator BlinkLeftSignal ( float setTime  ){
-		if (!(signalTime>0)){
+		if (signalTime<=0){
 			LSignal.gameObject.SetActive(true);
 			LFrontSignal.gameObject.SetActive(true);
 			yield return new WaitForSeconds(.5f);
@@ -716,7 +716,7 @@ public class GasScript : MonoBehaviour {
 	}
 
 	public virtual System.Collections.IEnumerator BlinkRightSignal ( float setTime  ){
-		if (!(signalTime>0)){
+		if (signalTime<=0){
 			RSignal.gameObject.SetActive(true);
 			RFrontSignal.gameObject.SetActive(true);
 			yield return new WaitForSeconds(.5f);
@@ -732,7 +732,7 @@ public class GasScript : MonoBehaviour {
 		// The flag is set before anything else, so turn signals in LateUpdate stay suppressed from
 		// the first call onward.
 		blinking = true;
-		if (!(signalTime>0)){
+		if (signalTime<=0){
 			RSignal.gameObject.SetActive(true);
 			LSignal.gameObject.SetActive(true);
 			RFrontSignal.gameObject.SetActive(true);

@@ -55,9 +55,8 @@ public class mobileDirection:MonoBehaviour
         {
             // If the tracked finger is absent this frame, the position stays at (0,0).
             parmakPozisyon = default(Vector2);
-            int i = 0;
             Touch[] tempTouches = Input.touches;
-            for(i = 0; i < tempTouches.Length; i++)
+            for(int i = 0; i < tempTouches.Length; i++)
             {
                 if (tempTouches[i].fingerId == this.parmakId)
                 {
@@ -74,9 +73,9 @@ public class mobileDirection:MonoBehaviour
             float parmakYonu = Vector2.Angle(Vector2.up, parmakPozisyon - this.direksiyonMerkez);
             // Touches within 20 px of the centre are ignored, since a tiny move there swings the
             // angle widely.
-            if (!(Vector2.Distance(parmakPozisyon, this.direksiyonMerkez) <= 20f))
+            if (Vector2.Distance(parmakPozisyon, this.direksiyonMerkez) > 20f)
             {
-                if (!(parmakPozisyon.x <= this.direksiyonMerkez.x))
+                if (parmakPozisyon.x > this.direksiyonMerkez.x)
                 {
                     // The wheel turns by the change since last frame. On the right side, going
                     // from 30 to 45 lowers the angle by 15.
@@ -87,11 +86,11 @@ public class mobileDirection:MonoBehaviour
                     this.direksiyonEgim = this.direksiyonEgim + (parmakYonu - this.direksiyonEskiEgim);
                 }
             }
-            if (!(this.direksiyonEgim <= this.maksimumDonusAcisi))
+            if (this.direksiyonEgim > this.maksimumDonusAcisi)
             {
                 this.direksiyonEgim = this.maksimumDonusAcisi;
             }
-            else if (!(this.direksiyonEgim >= -this.maksimumDonusAcisi))
+            else if (this.direksiyonEgim < -this.maksimumDonusAcisi)
             {
                 this.direksiyonEgim = -this.maksimumDonusAcisi;
             }
@@ -100,9 +99,8 @@ public class mobileDirection:MonoBehaviour
         }
         else
         {
-            int j = 0;
             Touch[] tempTouches2 = Input.touches;
-            for ( j = 0; j < tempTouches2.Length; j++)
+            for (int j = 0; j < tempTouches2.Length; j++)
             {
                 if (tempTouches2[j].phase == TouchPhase.Moved || tempTouches2[j].phase == TouchPhase.Stationary || tempTouches2[j].phase == TouchPhase.Began)
                 {
@@ -123,11 +121,11 @@ public class mobileDirection:MonoBehaviour
                 // The wheel returns to centre at direksiyonDuzelmeHizi degrees per second, so 200
                 // at 60 fps is about 3.3 per frame. It snaps to 0 once a step would overshoot.
                 float direksiyonAci = this.direksiyonDuzelmeHizi * Time.deltaTime;
-                if (!(Mathf.Abs(direksiyonAci) <= Mathf.Abs(this.direksiyonEgim)))
+                if (Mathf.Abs(direksiyonAci) > Mathf.Abs(this.direksiyonEgim))
                 {
                     this.direksiyonEgim = 0;
                 }
-                else if (!(this.direksiyonEgim <= 0f))
+                else if (this.direksiyonEgim > 0f)
                 {
                     this.direksiyonEgim -= direksiyonAci;
                 }
