@@ -241,43 +241,43 @@ public class GasScript : MonoBehaviour {
 		//Disable the buttons depends on the button clicked in the menu 
 		if (isDrag){
 			//Disable the Direction Touch Buttons
-			(boostButton).guiTexture.enabled = false;
-			(gasPedal).guiTexture.enabled = false;
-			(frenPedal).guiTexture.enabled = false;
-			(handBrakeTexture).guiTexture.enabled = false;
-			(handBrakeLeft).guiTexture.enabled = false;
-			(f1).gameObject.guiTexture.enabled = false;
-			(left).gameObject.guiTexture.enabled = false;
-			(right).gameObject.guiTexture.enabled = false;
-			(direction).enabled = false;
+			boostButton.guiTexture.enabled = false;
+			gasPedal.guiTexture.enabled = false;
+			frenPedal.guiTexture.enabled = false;
+			handBrakeTexture.guiTexture.enabled = false;
+			handBrakeLeft.guiTexture.enabled = false;
+			f1.gameObject.guiTexture.enabled = false;
+			left.gameObject.guiTexture.enabled = false;
+			right.gameObject.guiTexture.enabled = false;
+			direction.enabled = false;
 		}else{
 			//Disabling Drag Shift Buttons
-			(shiftUp).guiTexture.enabled = false;
-			(shiftDown).guiTexture.enabled = false;
+			shiftUp.guiTexture.enabled = false;
+			shiftDown.guiTexture.enabled = false;
 			
 			//Used to experience Free Roam Mode left/right buttons 
 			if (buttonsControl){
-				(direction).enabled = false;
-				(handBrakeLeft).guiTexture.enabled = false;
-				(handBrakeTexture).guiTexture.enabled = true;
-				(left).guiTexture.enabled = true;
-				(right).guiTexture.enabled = true;
+				direction.enabled = false;
+				handBrakeLeft.guiTexture.enabled = false;
+				handBrakeTexture.guiTexture.enabled = true;
+				left.guiTexture.enabled = true;
+				right.guiTexture.enabled = true;
 			}
 			//Used to experience Free Roam Mode direction mode
 			else if (directionControl){
-				(direction).enabled = true;
-				(handBrakeLeft).guiTexture.enabled = false;
-				(handBrakeTexture).guiTexture.enabled = true;
-				(left).guiTexture.enabled = false;
-				(right).guiTexture.enabled = false;
+				direction.enabled = true;
+				handBrakeLeft.guiTexture.enabled = false;
+				handBrakeTexture.guiTexture.enabled = true;
+				left.guiTexture.enabled = false;
+				right.guiTexture.enabled = false;
 			}
 			//Used to experience Free Roam Mode
 			else if (isAcceleration){
-				(direction).enabled = false;
-				(handBrakeLeft).guiTexture.enabled = true;
-				(handBrakeTexture).guiTexture.enabled = false;
-				(left).guiTexture.enabled = false;
-				(right).guiTexture.enabled = false;
+				direction.enabled = false;
+				handBrakeLeft.guiTexture.enabled = true;
+				handBrakeTexture.guiTexture.enabled = false;
+				left.guiTexture.enabled = false;
+				right.guiTexture.enabled = false;
 			}
 		}
 
