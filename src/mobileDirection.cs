@@ -4,15 +4,15 @@ using System;
 [Serializable]
 public class mobileDirection:MonoBehaviour
 {
-    //MAKS DÖNÜÞ AÇISI
+    //MAKS DÖNÜŞ AÇISI
     public float maksimumDonusAcisi = 500f;
     //DIREKSIYON BOYUT
     private float direksiyonEbat = 256f;
-    //DÖNÜÞ MERKEZÝ
+    //DÖNÜŞ MERKEZİ
     public Vector2 deltaPivot = Vector2.zero;
-    //DÝREKSYON DÖNÜÞÜ DÜZELME HIZI
+    //DİREKSYON DÖNÜŞÜ DÜZELME HIZI
     public float direksiyonDuzelmeHizi = 200f;
-    //DÝREKSYON
+    //DİREKSYON
     public Texture2D direksiyonTexture;
     //DIREKSIYON X POZISYON
     public int RectX;
