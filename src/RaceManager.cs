@@ -18,7 +18,6 @@ public class RaceManager:MonoBehaviour
 	public AICarScript[] racersAI;
 	public int racersLenght = 0  ;
 	private int racersLenghtDynamic = 0;	
-	private string youDescription;
 	public UILabel[] labels;
 	public GameObject winner1 ; 
 	public GameObject winner2 ; 
@@ -139,7 +138,6 @@ public class RaceManager:MonoBehaviour
 			if(finish.trigged == true)
 			{
 				vp = (VehicleParent)finish.triggedObj.GetComponent("VehicleParent");
-				youDescription = vp.description;
 
 
 			}
